@@ -1,0 +1,21 @@
+namespace ZalraRia.Edge.Localization;
+
+// One process text and the number of runtime values its operation applies.
+public readonly struct TextKey
+{
+    public TextKey(
+        string key,
+        int arguments
+    )
+    {
+        Key = key;
+        Arguments = arguments;
+    }
+
+    public string Key { get; }
+
+    // Number of runtime values substituted into the text.
+    public int Arguments { get; }
+
+    public override string ToString() => Key;
+}
