@@ -6,6 +6,11 @@ using System.Linq;
 namespace ZalraRia.Edge.Config;
 
 /// <summary>
+/// The rule families. The order matters to EdgeDataFiles.Classify: the first family whose stem prefixes a name wins.
+/// </summary>
+public enum RuleFamily { Ranged, Melee, BloodMagic }
+
+/// <summary>
 /// The rule files: one per family (Edge.Ranged.yml, Edge.Melee.yml, Edge.BloodMagic.yml) plus any suffix layers of
 /// those names, their local order, and the setting each family's rules are synced in.
 /// </summary>

@@ -427,3 +427,20 @@ public static class EdgeSettings
             SettingScope.Local, "Managed by Edge.", TextRules.Verbatim, hidden: true);
     }
 }
+
+/// <summary>Who owns a setting's value: this player, the host or server, or the host or server as a cheat.</summary>
+public enum SettingScope { Local, ServerAuthoritative, Cheat }
+
+/// <summary>The ranged preset choices, as EdgeSettings' RangedChoices text lists them.</summary>
+public enum RangedPreset { Barrage, Volley, Piercing, Scatter, Spiral, Sentinel, Meteor, Burst, Off }
+
+/// <summary>The Bomb Preset choices; Auto picks by the bomb's area.</summary>
+public enum BombPreset { StickyDetonator, OverchargedBomb, Auto, Off }
+
+/// <summary>What staff quality raises: summon level or summon count.</summary>
+public enum SummonQualityPreset { LevelByQuality, CountByQuality }
+
+/// <summary>Vanilla leaves the game's sweep alone.</summary>
+public enum SlopeMode { Vanilla, Fixed, Adaptive }
+
+public enum SwimMode { AutoRestore, KeepInHand, Off }

@@ -25,3 +25,8 @@ public readonly struct SessionFacts
     /// </summary>
     public bool IsAuthority => Kind != SessionKind.RemoteClient;
 }
+
+public enum SessionKind { SinglePlayer, RemoteClient, Host, DedicatedServer }
+
+/// <summary>Whether the server runs Edge.</summary>
+public enum ServerKind { Edge, WithoutEdge }

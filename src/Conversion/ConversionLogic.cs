@@ -10,6 +10,9 @@ namespace ZalraRia.Edge.Conversion
 {
     public enum ImportNoteKind { Fallback, Clamped, Skipped, Unknown }
 
+    /// <summary>The older mods' config files Edge imports; SourceImport.FileName gives each one's file.</summary>
+    public enum ImportSource { SecondaryAttacksConfig, SlopeCombatAssistanceConfig, KeepWeaponsAfterSwimConfig }
+
     /// <summary>Something a person should see: a source value that is not usable as written, or text that is not one of Edge's settings.
     /// The import continues with the fallback.</summary>
     public sealed class ImportNote

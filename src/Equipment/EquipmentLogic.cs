@@ -32,6 +32,9 @@ namespace ZalraRia.Edge.Equipment
         public bool Duplicate { get; }
     }
 
+    /// <summary>What was equipped; only a one-handed weapon brings the last shield back.</summary>
+    public enum EquippedKind { OneHandedWeapon, Other }
+
     public static class LastShield
     {
         public const string ItemIdentityKey = "SecondaryAttacks.LastShieldId";
@@ -136,16 +139,16 @@ namespace ZalraRia.Edge.Equipment
         {
             Mode = EdgeSettings.Equipment.SwimMode.Normalize(mode);
             Delay = EdgeSettings.Equipment.RestoreDelay.Normalize(delay);
-            // Leaving Default drops any pending restore, since only Default mode restores.
-            if (Mode != SwimMode.Default) Forget();
+            // Leaving AutoRestore drops any pending restore, since only AutoRestore mode restores.
+            if (Mode != SwimMode.AutoRestore) Forget();
         }
 
         public bool AllowHide(bool swimming, bool handsHaveItems)
         {
             switch (Mode)
             {
-                case SwimMode.Default:
-                    // In Default mode, hiding is always allowed; a hide while swimming with items
+                case SwimMode.AutoRestore:
+                    // In AutoRestore mode, hiding is always allowed; a hide while swimming with items
                     // in hand is remembered for later restore, and reaching land resets the dry
                     // timer.
                     if (!swimming) Forget();
@@ -174,7 +177,7 @@ namespace ZalraRia.Edge.Equipment
 
         public SwimAction Update(double now, bool swimming, bool handsHidden)
         {
-            if (!HiddenBySwim || Mode != SwimMode.Default) return SwimAction.None;
+            if (!HiddenBySwim || Mode != SwimMode.AutoRestore) return SwimAction.None;
             // Shown again by something else: forget, and never reveal.
             if (!handsHidden) { Forget(); return SwimAction.None; }
             // Returning to water restarts the dry-land wait, so the full Delay must pass after the

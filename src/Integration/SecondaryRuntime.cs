@@ -5,6 +5,9 @@ using ZalraRia.Edge.Config;
 
 namespace ZalraRia.Edge.Integration
 {
+    /// <summary>The Edge modules that can step aside for a source plugin.</summary>
+    public enum EdgeModule { Secondaries, Quickstep, Slope, Equipment, LastShield, Archery }
+
     /// <summary>
     /// What Edge will do, given the modules installed beside it, as data (not strings) so the
     /// announcer and the tests can both use it. Built only from the installed sources and their

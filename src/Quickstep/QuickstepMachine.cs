@@ -24,6 +24,18 @@ public struct QuickstepBody
         + " encumbered=" + Encumbered + " dodge=" + InDodge + " stagger=" + Staggering;
 }
 
+/// <summary>What a quickstep press did.</summary>
+public enum QuickstepPress
+{
+    Ignored,
+
+    NoStamina,
+
+    Started,
+
+    HandedOffToRoll,
+}
+
 public sealed class QuickstepMachine
 {
     public bool Active { get; private set; }

@@ -74,6 +74,13 @@ public static class CompendiumPage
         "<color=#FFD27A><b>" + words + "</b></color>\n\n";
 }
 
+public enum CooldownPanelPlace
+{
+    Hidden,
+    Hud,
+    InventoryPreview,
+}
+
 /// <summary>Screen placement of the cooldown window; an open window always hides it.</summary>
 public static class CooldownPanelPlacement
 {

@@ -4,6 +4,15 @@ using ZalraRia.Edge.Config;
 
 namespace ZalraRia.Edge.Secondaries;
 
+/// <summary>The catalog groups, in catalog order.</summary>
+public enum PresetGroup
+{
+    Ranged,
+    Melee,
+    BloodMagic,
+    SummonQuality,
+}
+
 /// <summary>One Edge operation: catalog data plus its name and description keys.</summary>
 public sealed class PresetInfo
 {
@@ -31,6 +40,57 @@ public sealed class PresetInfo
     public string NameKey => "preset_" + TokenKey + "_name";
     public string DescriptionKey => "preset_" + TokenKey + "_description";
     public override string ToString() => Key;
+}
+
+/// <summary>Every Edge preset, groups kept together in the order Ranged, Melee, BloodMagic, SummonQuality.</summary>
+public static class PresetCatalog
+{
+    public static IReadOnlyList<PresetInfo> Entries { get; } = Array.AsReadOnly(Build());
+
+    /// <summary>Finds an entry by key, ignoring case; the entry holds the catalog's own key.</summary>
+    public static bool TryGet(string key, out PresetInfo info)
+    {
+        foreach (var entry in Entries)
+        {
+            if (string.Equals(entry.Key, key, StringComparison.OrdinalIgnoreCase))
+            {
+                info = entry;
+                return true;
+            }
+        }
+        info = null;
+        return false;
+    }
+
+    /// <summary>The catalog key of a ranged choice; empty for Off.</summary>
+    public static string Key(RangedPreset preset) =>
+        preset == RangedPreset.Off ? "" : CamelCase(preset.ToString());
+
+    /// <summary>The catalog key of a bomb choice; empty for Off and for Auto, which is not one preset.</summary>
+    public static string Key(BombPreset preset) =>
+        preset == BombPreset.Auto || preset == BombPreset.Off ? "" : CamelCase(preset.ToString());
+
+    private static PresetInfo[] Build()
+    {
+        var entries = new List<PresetInfo>();
+        void Add(PresetGroup group, string key)
+        {
+            // Choices without a preset give an empty key and no entry. No icon exists here, so the
+            // icon prefab name is empty.
+            if (key.Length > 0) entries.Add(new PresetInfo(key, key, group, ""));
+        }
+        foreach (RangedPreset p in Enum.GetValues(typeof(RangedPreset))) Add(PresetGroup.Ranged, Key(p));
+        foreach (BombPreset p in Enum.GetValues(typeof(BombPreset))) Add(PresetGroup.Ranged, Key(p));
+        foreach (MeleeFamily f in Enum.GetValues(typeof(MeleeFamily))) Add(PresetGroup.Melee, PresetSelection.MeleeKey(f));
+        Add(PresetGroup.BloodMagic, "summonEmpower");
+        Add(PresetGroup.BloodMagic, "shieldConvert");
+        foreach (SummonQualityPreset p in Enum.GetValues(typeof(SummonQualityPreset)))
+            Add(PresetGroup.SummonQuality, CamelCase(p.ToString()));
+        return entries.ToArray();
+    }
+
+    /// <summary>For example, RiftTrail gives riftTrail.</summary>
+    private static string CamelCase(string name) => char.ToLowerInvariant(name[0]) + name.Substring(1);
 }
 
 /// <summary>User's ranged operation picks, one selection per bar column.</summary>
@@ -99,6 +159,24 @@ public sealed class PrefabEntry
 
 #endregion
 #region resolution
+public enum ResolutionKind
+{
+    EdgePreset,
+    KeepOwn,
+}
+
+/// <summary>Why a resolution came out as it did.</summary>
+public enum ResolutionReason
+{
+    ModuleOff,
+    PrefabNone,
+    PrefabEntry,
+    ForeignSecondary,
+    Automatic,
+    GroupOff,
+    NoFamily,
+}
+
 /// <summary>Outcome of resolving one effective operation for the equipped secondary.</summary>
 public readonly struct PresetResolution
 {
@@ -211,8 +289,8 @@ public static class PresetSelection
         switch (WeaponFamilies.Ranged(weapon))
         {
             case RangedFamily.Bomb:
-                // An off choice still picks a bomb preset from the area flag.
-                string bomb = choices.Bomb == BombPreset.Off
+                // Auto picks a bomb preset from the area flag; Off has no catalog key.
+                string bomb = choices.Bomb == BombPreset.Auto
                     ? weapon.BombHasArea ? "overchargedBomb" : "stickyDetonator"
                     : PresetCatalog.Key(choices.Bomb);
                 // An empty catalog key for the bomb choice keeps the own secondary as GroupOff.
@@ -274,6 +352,41 @@ public static class PresetSelection
 }
 #endregion
 #region weapon facts
+/// <summary>The weapon's skill, mirroring the game's; None is no weapon.</summary>
+public enum WeaponSkill
+{
+    None,
+    Swords,
+    Knives,
+    Clubs,
+    Polearms,
+    Spears,
+    Axes,
+    Bows,
+    Crossbows,
+    ElementalMagic,
+    BloodMagic,
+    Unarmed,
+    Pickaxes,
+    Farming,
+}
+
+/// <summary>The weapon's item type, mirroring the game's; None is no weapon.</summary>
+public enum WeaponItemType
+{
+    None,
+    OneHandedWeapon,
+    TwoHandedWeapon,
+    Shield,
+}
+
+/// <summary>An attack's type, mirroring the game's; Projectile is a thrown or shot attack.</summary>
+public enum AttackKind
+{
+    None,
+    Projectile,
+}
+
 /// <summary>Datablock snapshot, safe to examine outside the game.</summary>
 public sealed class WeaponFacts
 {
@@ -306,6 +419,104 @@ public sealed class WeaponFacts
         var c = Clone();
         change(c);
         return c;
+    }
+}
+
+public enum BloodFamily
+{
+    None,
+    Summon,
+    Shield,
+}
+
+public enum RangedFamily
+{
+    None,
+    OneHandedElemental,
+    FireballStaff,
+    RapidStaff,
+    ReloadStaff,
+    Bow,
+    Crossbow,
+    Bomb,
+}
+
+public enum MeleeFamily
+{
+    None,
+    Knives,
+    OneHandedSword,
+    TwoHandedSword,
+    OneHandedClub,
+    Sledge,
+    OneHandedAxe,
+    Battleaxe,
+    Polearm,
+    Spear,
+    Unarmed,
+    Pickaxe,
+    Farming,
+}
+
+/// <summary>The weapon families, read only from the facts' fields.</summary>
+public static class WeaponFamilies
+{
+    public static BloodFamily Blood(WeaponFacts weapon)
+    {
+        if (weapon.Skill != WeaponSkill.BloodMagic)
+        {
+            return BloodFamily.None;
+        }
+        // A primary that spawns a summon makes a summoning staff.
+        if (weapon.PrimarySpawnsSummon)
+        {
+            return BloodFamily.Summon;
+        }
+        // A primary without a projectile is the protective cast.
+        return weapon.HasPrimary && !weapon.PrimaryHasProjectile ? BloodFamily.Shield : BloodFamily.None;
+    }
+
+    public static RangedFamily Ranged(WeaponFacts weapon)
+    {
+        switch (weapon.Skill)
+        {
+            case WeaponSkill.Bows: return RangedFamily.Bow;
+            case WeaponSkill.Crossbows: return RangedFamily.Crossbow;
+            case WeaponSkill.ElementalMagic:
+                // A one-handed item is no staff; staves are told apart by their primary.
+                if (weapon.ItemType == WeaponItemType.OneHandedWeapon) return RangedFamily.OneHandedElemental;
+                if (weapon.PrimaryRequiresReload) return RangedFamily.ReloadStaff;
+                return weapon.PrimaryProjectileHasAoe ? RangedFamily.FireballStaff : RangedFamily.RapidStaff;
+            case WeaponSkill.BloodMagic: return RangedFamily.None;
+            // A thrown projectile primary of no ranged or magic skill is a bomb.
+            default:
+                return weapon.PrimaryAttackKind == AttackKind.Projectile && weapon.PrimaryHasProjectile
+                    ? RangedFamily.Bomb : RangedFamily.None;
+        }
+    }
+
+    public static MeleeFamily Melee(WeaponFacts weapon)
+    {
+        // Only a weapon held in one or two hands has a melee family; a shield or any other item has none.
+        bool oneHanded = weapon.ItemType == WeaponItemType.OneHandedWeapon;
+        if (!oneHanded && weapon.ItemType != WeaponItemType.TwoHandedWeapon)
+        {
+            return MeleeFamily.None;
+        }
+        switch (weapon.Skill)
+        {
+            case WeaponSkill.Knives: return MeleeFamily.Knives;
+            // Swords, clubs and axes split by hands.
+            case WeaponSkill.Swords: return oneHanded ? MeleeFamily.OneHandedSword : MeleeFamily.TwoHandedSword;
+            case WeaponSkill.Clubs: return oneHanded ? MeleeFamily.OneHandedClub : MeleeFamily.Sledge;
+            case WeaponSkill.Axes: return oneHanded ? MeleeFamily.OneHandedAxe : MeleeFamily.Battleaxe;
+            case WeaponSkill.Polearms: return MeleeFamily.Polearm;
+            case WeaponSkill.Spears: return MeleeFamily.Spear;
+            case WeaponSkill.Unarmed: return MeleeFamily.Unarmed;
+            case WeaponSkill.Pickaxes: return MeleeFamily.Pickaxe;
+            case WeaponSkill.Farming: return MeleeFamily.Farming;
+            default: return MeleeFamily.None;
+        }
     }
 }
 #endregion

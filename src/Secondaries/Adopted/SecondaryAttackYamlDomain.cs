@@ -17,3 +17,13 @@ internal sealed class SecondaryAttackYamlDomain
 
     internal string FileName { get; }
 }
+
+// The adopted YAML domains; each name builds its file name in the registry.
+internal enum SecondaryAttackYamlDomainId
+{
+    Ranged,
+
+    Melee,
+
+    BloodMagic,
+}
