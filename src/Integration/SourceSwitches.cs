@@ -24,14 +24,15 @@ public sealed class SourceSwitches
         {
             var cfg = SourceConfig.Parse(secondaryAttacksConfig);
 
-            // A missing key counts as on. Only a case-insensitive "Off" turns a switch off, so any
-            // other value reads as on.
+            // A missing key counts as on. Only a case-insensitive "Off" or "false" turns a switch
+            // off, as the import reads them, so any other value reads as on.
             bool On(string key)
             {
                 // Matched only in the "1 - General" section; the same key elsewhere is ignored.
                 var e = cfg.FirstOrDefault(e => e.Section == "1 - General" && e.Key == key);
                 // The default entry has a null Key; that is how "not found" is detected.
-                return e.Key is null || !string.Equals(e.Value, "Off", System.StringComparison.OrdinalIgnoreCase);
+                return e.Key is null || !(string.Equals(e.Value, "Off", System.StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(e.Value, "false", System.StringComparison.OrdinalIgnoreCase));
             }
 
             s.SaQuickstep = On("Quickstep Enabled");
@@ -43,7 +44,7 @@ public sealed class SourceSwitches
         {
             var e = SourceConfig.Parse(keepWeaponsConfig)
                 .FirstOrDefault(e => e.Section == "General" && e.Key == "Mode");
-            // Same rule as above: absent or not "Off" means the source mode is active.
+            // Absent or not "Off" means the source mode is active; a mode is never "false".
             s.KwasActive = e.Key is null || !string.Equals(e.Value, "Off", System.StringComparison.OrdinalIgnoreCase);
         }
 

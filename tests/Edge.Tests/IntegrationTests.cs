@@ -26,6 +26,7 @@ public class IntegrationTests
         Assert.False(switches.SaQuickstep);
         Assert.True(switches.SaLastShield);
         Assert.False(switches.KwasActive);
+        Assert.False(SourceSwitches.Read("[1 - General]\nAuto Equip Last Shield = false\n", null).SaLastShield);
 
         var decision = ModuleStepAside.Decide(new[]
         {
