@@ -103,7 +103,7 @@ public static class HookTargets
                     "DoMeleeAttack",
                     "",
                     HookStatus.Wired,
-                    "prefix sets the local player's sweep, finalizer restores it (B1 to B3)"
+                    "prefix sets the local player's sweep, finalizer restores it"
                 ),
                 F(
                     "Slope",
@@ -247,7 +247,7 @@ public static class HookTargets
                 M("Secondaries", "Projectile", "OnHit", "Collider,Vector3,Boolean,Vector3", HookStatus.Wired, "ricochet piercing and bomb scopes"),
                 M("Secondaries", "Aoe", "Setup", "Character,Vector3,Single,HitData,ItemDrop/ItemData,ItemDrop/ItemData", HookStatus.Wired, "bomb area visual scope"),
                 M("Secondaries", "EffectList", "Create", "Vector3,Quaternion,Transform,Single,Int32,ZDOID", HookStatus.Wired, "bomb created effect scope"),
-                M("Secondaries", "Humanoid", "StartAttack", "Character,Boolean", HookStatus.Wired, "secondary dispatch (D04, D05)"),
+                M("Secondaries", "Humanoid", "StartAttack", "Character,Boolean", HookStatus.Wired, "secondary dispatch"),
                 F(
                     "Secondaries",
                     "ItemDrop/ItemData/SharedData",
@@ -294,7 +294,7 @@ public static class HookTargets
                     "UpdateWeaponLoading",
                     "ItemDrop/ItemData,Single",
                     HookStatus.Wired,
-                    "reload weapons keep a loaded shot (A7)"
+                    "reload weapons keep a loaded shot"
                 ),
                 M("Secondaries", "KeyHints", "Awake", "", HookStatus.Wired, "owned native hint cells"),
                 M("Secondaries", "KeyHints", "UpdateHints", "", HookStatus.Wired, "source keyboard/gamepad hint refresh"),
@@ -315,7 +315,7 @@ public static class HookTargets
                     "UpdateDodge",
                     "Single",
                     HookStatus.Wired,
-                    "quickstep state machine (D07b)"
+                    "quickstep state machine"
                 ),
                 M("Quickstep", "Player", "OnDeath", "", HookStatus.Wired, "controller cleanup on death"),
                 M(
@@ -399,7 +399,7 @@ public static class HookTargets
                     "HideHandItems",
                     "Boolean,Boolean",
                     HookStatus.Wired,
-                    "hide caused by swimming (D09b)"
+                    "hide caused by swimming"
                 ),
                 M(
                     "SwimReequip",
@@ -435,7 +435,7 @@ public static class HookTargets
                     "EquipItem",
                     "ItemDrop/ItemData,Boolean",
                     HookStatus.Wired,
-                    "remember and bring back the shield (D09b)"
+                    "remember and bring back the shield"
                 ),
                 F(
                     "LastShield",
@@ -472,7 +472,7 @@ public static class HookTargets
 
 
                 // Loaded-crossbow: note a loaded crossbow while it leaves the hand, and load it back once it is in hand.
-                M("LoadedCrossbow", "Humanoid", "UnequipItem", "ItemDrop/ItemData,Boolean", HookStatus.Wired, "note a loaded crossbow before the game forgets it (ECR 3.21); EquipItem postfix shares the LastShield entry"),
+                M("LoadedCrossbow", "Humanoid", "UnequipItem", "ItemDrop/ItemData,Boolean", HookStatus.Wired, "note a loaded crossbow before the game forgets it; EquipItem postfix shares the LastShield entry"),
                 M("LoadedCrossbow", "Humanoid", "IsItemEquiped", "ItemDrop/ItemData", HookStatus.Wired, "reload only the weapon still in hand"),
                 F("LoadedCrossbow", "Player", "m_weaponLoaded", "ItemDrop/ItemData", HookStatus.Wired, "the game's loaded weapon"),
                 F("LoadedCrossbow", "Attack", "m_requiresReload", "Boolean", HookStatus.Wired, "reload weapons only"),
