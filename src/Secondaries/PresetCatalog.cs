@@ -253,10 +253,9 @@ public static class PresetSelection
             {
                 return PresetResolution.Own(ResolutionReason.PrefabNone);
             }
-            PresetInfo info;
             // Summon quality presets are catalog entries but not secondary attacks, so rows naming
             // them are rejected like unknown names.
-            if (PresetCatalog.TryGet(token, out info)
+            if (PresetCatalog.TryGet(token, out PresetInfo info)
                 && info.Group != PresetGroup.SummonQuality)
             {
                 // Returns the catalog's key, not the row's text.

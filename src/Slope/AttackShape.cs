@@ -91,7 +91,7 @@ public static class SlopeAssist
     {
         // Null means leave the vanilla shape: vanilla mode, other characters and non-melee
         // attacks.
-        if (settings.Mode == ZalraRia.Edge.Config.SlopeMode.Vanilla || !facts.LocalPlayer
+        if (settings.Mode == SlopeMode.Vanilla || !facts.LocalPlayer
             || !facts.Melee)
         {
             return null;
@@ -99,7 +99,7 @@ public static class SlopeAssist
         float pitch = vanilla.MaxYAngle;
         // Only adaptive mode widens pitch; other non-vanilla modes replace height and offset but
         // keep the vanilla pitch.
-        if (settings.Mode == ZalraRia.Edge.Config.SlopeMode.Adaptive && Triggered(settings, facts))
+        if (settings.Mode == SlopeMode.Adaptive && Triggered(settings, facts))
         {
             // Never lowers pitch; for example, vanilla 20 and max 45 give 45, while vanilla 60
             // stays 60.
