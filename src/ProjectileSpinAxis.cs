@@ -1,4 +1,4 @@
-/// <summary>Travel axis spin around (the picture turns about this axis while the weapon travels).</summary>
+/// <summary>The axis a thrown weapon's picture spins about while it travels.</summary>
 internal static class ProjectileSpinAxis
 {
     internal const string None = "none";

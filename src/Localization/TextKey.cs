@@ -1,6 +1,6 @@
 namespace ZalraRia.Edge.Localization;
 
-// One process text and the number of runtime values its operation applies.
+// One text key and the number of runtime values substituted into its text.
 public readonly struct TextKey
 {
     public TextKey(
